@@ -22,12 +22,7 @@ public static class Program
       string[] words = line.Trim().Split(' ', 2);
       if (words.Length == 2 && words[0] == "click")
       {
-        // A name that is not in the level does nothing
-        GameObject target = GameObject.Find(words[1]);
-        if (target)
-        {
-          target.SendMessage("OnMouseDown");
-        }
+        Click(words[1]);
       }
       else if (words.Length == 2 && words[0] == "wait")
       {
@@ -37,6 +32,18 @@ public static class Program
       // Every command ends with a frame of no length, so its effect shows without time passing
       Engine.Step(0.0f);
       Show();
+    }
+  }
+
+  /// <summary>
+  /// Clicks the active object of that name; a name that is not in the level does nothing.
+  /// </summary>
+  public static void Click(string name)
+  {
+    GameObject target = GameObject.Find(name);
+    if (target)
+    {
+      target.SendMessage("OnMouseDown");
     }
   }
 

@@ -20,7 +20,7 @@ public class GameTests
 
   static void Click(string name)
   {
-    GameObject.Find(name).SendMessage("OnMouseDown");
+    Program.Click(name);
     Engine.Step(0.0f);
   }
 

@@ -97,12 +97,11 @@ public class Door : MonoBehaviour
   }
 
   /// <summary>
-  /// Returns whether the value them fall within in the range of a given value.
+  /// Returns whether a and b lie within epsilon of each other.
   /// </summary>
-  private static bool RoughlyEqual(float a, float b, float value)
+  private static bool RoughlyEqual(float a, float b, float epsilon)
   {
     // Strict comparison: a difference equal to the tolerance counts as not equal.
-    float epsilon = value;
     return Mathf.Abs(a - b) < epsilon;
   }
 

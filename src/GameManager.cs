@@ -132,11 +132,8 @@ public class GameManager : MonoBehaviour
     // Make sure we've got people waiting in the queue
     if (targetQueue.Count > 0)
     {
-      // Remove the next person in line
-      GameObject person = targetQueue.Dequeue();
-
-      // Send the person
-      return person;
+      // Remove the next person in line and send them
+      return targetQueue.Dequeue();
     }
 
     // Callers treat null as an empty queue.

@@ -147,16 +147,16 @@ public class GameManager : MonoBehaviour
   {
     if (targetQueue.Count == 0)
     {
-      alertText.guiText.text = "There are no persons waiting";
+      alertText.text = "There are no persons waiting";
     }
     else if (targetQueue.Count == 1)
     {
-      alertText.guiText.text = "There is 1 person waiting";
+      alertText.text = "There is 1 person waiting";
     }
     else
     {
       // With 4 people waiting this reads "There are 4 persons waiting".
-      alertText.guiText.text = "There are " + targetQueue.Count  +" persons waiting";
+      alertText.text = "There are " + targetQueue.Count  +" persons waiting";
     }
   }
 

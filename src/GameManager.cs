@@ -192,8 +192,8 @@ public class GameManager : MonoBehaviour
     // New high score
     if (CurrentScore > bestScore)
     {
-      // Saved only after the best-score text is filled in, so the display shows the previous best
-      // during the round that beats it.
+      // Saved after the best-score text is filled in; EndGame runs again next frame, and from then
+      // on the text shows the new best.
       PlayerPrefs.SetInt("BestScore", CurrentScore);
     }
   }
